@@ -145,6 +145,11 @@ namespace PelroDor
         }
 
         private static string _logFilePath = null;
+
+        public static string LogFilePath
+        {
+            get { return _logFilePath; }
+        }
         private static LogProperty _logProperty = new LogProperty();
 
         public static LogProperty LoggerProperty

@@ -93,7 +93,7 @@ namespace PelroDor.Reports
                         float x = (float)valueHandler.BarCenterValue(bar, bar.GetBarWidth(pane), i, valueX, curveIdx);
 
                         // With the "f0" format an empty slot reads "0"; such a bar gets no label
-                        // text and no Tag.
+                        // text and no Tag. Any other bar is labelled with its file name.
                         string text = (isXBaseAxis ? points[i].Y : points[i].X).ToString(valueFormat);
                         if (!text.Equals("0"))
                         {
@@ -107,6 +107,7 @@ namespace PelroDor.Reports
                                 // The Tag leaves an open bracket; the text that closes it is not
                                 // added here.
                                 points[i].Tag = ProcessName[i] + " (" + labels[i];
+                                text = labels[i];
                             }
                             else if (currentbar == 1)
                             {
@@ -114,11 +115,13 @@ namespace PelroDor.Reports
                                 // labels start at resultsCount.
                                 labeIndex = resultsCount + i;
                                 points[i].Tag = ProcessName[i] + " (" + labels[labeIndex];
+                                text = labels[labeIndex];
                             }
                             else if (currentbar == 2)
                             {
                                 labeIndex = resultsCount * 2 + i;
                                 points[i].Tag = ProcessName[i] + " (" + labels[labeIndex];
+                                text = labels[labeIndex];
                             }
                         }
                         else
@@ -184,6 +187,19 @@ namespace PelroDor.Reports
 
             }
         }
+        /// <summary>
+        /// The text shown when the pointer rests on a bar: its Tag, closed with the bar's value.
+        /// </summary>
+        private string chart_PointValueEvent(ZedGraphControl sender, GraphPane pane, CurveItem curve, int iPt)
+        {
+            PointPair point = curve[iPt];
+            if (point.Tag == null)
+            {
+                return string.Empty;
+            }
+            return point.Tag + ": " + point.Y.ToString("f0") + ")";
+        }
+
         /// <summary>
         /// Returns index + nth - 1 while that stays below 50; at or past 50 it returns index
         /// unchanged. Example: GetNth(1, 4) returns 4 and GetNth(5, 4) returns 8.

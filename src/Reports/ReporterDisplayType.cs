@@ -1,0 +1,9 @@
+namespace PelroDor.Reports
+{
+    enum ReporterDisplayType
+    {
+        Graphical,
+        Tabular,
+        None
+    }
+}
