@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using System.Linq;
+using PelroDor.Analysis;
+using Xunit;
+
+namespace PelroDor.Tests
+{
+    public class AnalysisTests
+    {
+        private static ProcessInfo Process(string name, params long[] counts)
+        {
+            ProcessInfo pi = new ProcessInfo();
+            pi.ProcessName = name;
+            for (int i = 0; i < counts.Length; i++)
+            {
+                FileInfo fi = new FileInfo();
+                fi.FileName = name + i;
+                fi.Reads = counts[i];
+                fi.Writes = i;
+                pi.ScanFiles.Add(fi.FileName, fi);
+                pi.ReadCount += fi.Reads;
+                pi.WriteCount += fi.Writes;
+            }
+            return pi;
+        }
+
+        [Fact]
+        public void TopFilesToProcessesPutsTheBusiestFirst()
+        {
+            ScanInfo info = new ScanInfo();
+            foreach (ProcessInfo pi in new[] { Process("quiet", 1), Process("busy", 1, 9, 4) })
+                info.ScanProcesses.Add(pi.ProcessName, pi);
+
+            TopFilesToProcesses analysis = new TopFilesToProcesses();
+            analysis.Evaluate(info);
+
+            List<ProcessInfo> processes = Assert.Single(analysis.GetResults()).ProcessList;
+            Assert.Equal(new[] { "busy", "quiet" }, processes.Select(p => p.ProcessName));
+            Assert.Equal(new[] { "busy1", "busy2", "busy0" }, processes[0].ScanFilesList.Select(f => f.FileName));
+
+            TopFilesToProcesses empty = new TopFilesToProcesses();
+            empty.Evaluate(new ScanInfo());
+            Assert.Empty(empty.GetResults());
+        }
+    }
+}
