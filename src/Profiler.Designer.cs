@@ -46,6 +46,7 @@ namespace PelroDor
             this.dtpEnd = new System.Windows.Forms.DateTimePicker();
             this.rbGraphical = new System.Windows.Forms.RadioButton();
             this.rbTabular = new System.Windows.Forms.RadioButton();
+            this.cmbReport = new System.Windows.Forms.ComboBox();
             this.panelReport = new System.Windows.Forms.Panel();
             this.tsstatus = new System.Windows.Forms.StatusStrip();
             this.tsStatusLabel = new System.Windows.Forms.ToolStripStatusLabel();
@@ -121,6 +122,7 @@ namespace PelroDor
             this.panelCapture.Controls.Add(this.dtpEnd);
             this.panelCapture.Controls.Add(this.rbGraphical);
             this.panelCapture.Controls.Add(this.rbTabular);
+            this.panelCapture.Controls.Add(this.cmbReport);
             this.panelCapture.Dock = System.Windows.Forms.DockStyle.Top;
             this.panelCapture.Location = new System.Drawing.Point(0, 24);
             this.panelCapture.Name = "panelCapture";
@@ -238,6 +240,15 @@ namespace PelroDor
             this.rbTabular.Text = "&Table";
             this.rbTabular.UseVisualStyleBackColor = true;
             // 
+            // cmbReport
+            // 
+            this.cmbReport.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cmbReport.Location = new System.Drawing.Point(150, 36);
+            this.cmbReport.Name = "cmbReport";
+            this.cmbReport.Size = new System.Drawing.Size(200, 21);
+            this.cmbReport.TabIndex = 10;
+            this.cmbReport.SelectedIndexChanged += new System.EventHandler(this.report_Changed);
+            // 
             // panelReport
             // 
             this.panelReport.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -312,6 +323,7 @@ namespace PelroDor
         internal System.Windows.Forms.DateTimePicker dtpEnd;
         internal System.Windows.Forms.RadioButton rbGraphical;
         internal System.Windows.Forms.RadioButton rbTabular;
+        internal System.Windows.Forms.ComboBox cmbReport;
         internal System.Windows.Forms.Panel panelReport;
         internal System.Windows.Forms.StatusStrip tsstatus;
         internal System.Windows.Forms.ToolStripStatusLabel tsStatusLabel;

@@ -30,6 +30,8 @@ namespace PelroDor
             InitializeComponent();
             _launcher = launcher;
             _filename = filename;
+            cmbReport.Items.AddRange(new object[] { Resource.IDS_TOPFILESBYPROCESS, Resource.IDS_TOPFILES });
+            cmbReport.SelectedIndex = 0;
 
             // The recent files are kept beside the log.
             if (Logger.LogFilePath != null)
@@ -153,8 +155,18 @@ namespace PelroDor
             if (_scanInfo == null)
                 return;
 
-            AnalysisBase analysis = new Analysis.TopFilesToProcesses();
-            ReportBase report = new Reports.TopFilesToProcesses();
+            AnalysisBase analysis;
+            ReportBase report;
+            if (cmbReport.SelectedIndex == 1)
+            {
+                analysis = new Analysis.TopFiles();
+                report = new Reports.TopFiles();
+            }
+            else
+            {
+                analysis = new Analysis.TopFilesToProcesses();
+                report = new Reports.TopFilesToProcesses();
+            }
             analysis.Evaluate(_scanInfo);
             report.Display(panelReport, analysis, rbTabular.Checked ? ReporterDisplayType.Tabular : ReporterDisplayType.Graphical);
 

@@ -294,6 +294,15 @@ namespace PelroDor {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to Top Files.
+        /// </summary>
+        internal static string IDS_TOPFILES {
+            get {
+                return ResourceManager.GetString("IDS_TOPFILES", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to Top Files by Process.
         /// </summary>
         internal static string IDS_TOPFILESBYPROCESS {

@@ -42,5 +42,18 @@ namespace PelroDor.Tests
             empty.Evaluate(new ScanInfo());
             Assert.Empty(empty.GetResults());
         }
+
+        [Fact]
+        public void TopFilesMergesNamesThatDifferInCaseAndPutsTheBusiestFirst()
+        {
+            ScanInfo info = new ScanInfo();
+            foreach (ProcessInfo pi in new[] { Process("a", 3, 1), Process("A", 2) })
+                info.ScanProcesses.Add(pi.ProcessName, pi);
+
+            TopFiles analysis = new TopFiles();
+            analysis.Evaluate(info);
+
+            Assert.Equal(new[] { "a0 5", "a1 2" }, analysis.GetResults().Select(r => r.Name + " " + r.Value));
+        }
     }
 }

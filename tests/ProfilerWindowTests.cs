@@ -121,6 +121,34 @@ namespace PelroDor.Tests
         }
 
         [Fact]
+        public void TopFilesReportMergesCasesAndPutsTheBusiestFirst()
+        {
+            string path = SavedProfile();
+            DataParser parser = new DataParser();
+            parser.Load(path);
+            ProcessInfo b = parser.GetScanInfo().ScanProcesses[@"C:\apps\b.exe"];
+            FileInfo same = new FileInfo();
+            same.FileName = @"C:\DATA\A.TXT";
+            same.Writes = 1;
+            b.ScanFiles.Add(same.FileName, same);
+            new DataParser().Save(path, parser.GetScanInfo());
+
+            using (Window window = new Window(path))
+            {
+                window.Until(() => window.Form.panelReport.Controls.Count == 1);
+                window.Do(() => { window.Form.cmbReport.SelectedIndex = 1; return 0; });
+                ZedGraphControl chart = Assert.IsType<ZedGraphControl>(window.Report);
+                Assert.Equal(new[] { "a.txt", "b.txt" }, window.Do(() => chart.GraphPane.XAxis.Scale.TextLabels));
+                Assert.Equal(new[] { 4.0, 3.0 }, window.Do(() => Enumerable.Range(0, 2).Select(i => chart.GraphPane.CurveList[0].Points[i].Y).ToArray()));
+
+                window.Do(() => { window.Form.rbTabular.Checked = true; return 0; });
+                ListView table = Assert.IsType<ListView>(window.Report);
+                Assert.Equal(new[] { @"c:\data\a.txt 4", @"c:\data\b.txt 3" },
+                             window.Do(() => table.Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[1].Text).ToArray()));
+            }
+        }
+
+        [Fact]
         public void OpenedAndSavedProfilesAreShownAndListed()
         {
             string opened = SavedProfile();
