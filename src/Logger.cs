@@ -150,6 +150,7 @@ namespace PelroDor
         {
             get { return _logFilePath; }
         }
+
         private static LogProperty _logProperty = new LogProperty();
 
         public static LogProperty LoggerProperty
