@@ -193,6 +193,25 @@ namespace PelroDor.Reports
             }
         }
 
+        /// <summary>
+        /// The table of a report: details, owner-drawn with the row colours of view_DrawItem, and
+        /// hidden with its compare window on Escape.
+        /// </summary>
+        protected ListView CreateListView()
+        {
+            ListView view = new ListView();
+            view.KeyDown += new KeyEventHandler(Dialog_KeyDown);
+            view.View = View.Details;
+            view.Dock = DockStyle.Fill;
+            view.GridLines = true;
+            view.Font = new Font(FontFamily.GenericSansSerif, 10, FontStyle.Regular);
+            view.OwnerDraw = true;
+            view.DrawItem += new DrawListViewItemEventHandler(view_DrawItem);
+            view.DrawColumnHeader += new DrawListViewColumnHeaderEventHandler(view_DrawColumnHeader);
+            view.FullRowSelect = true;
+            return view;
+        }
+
         protected void IncreaseColumnSpan(ListView view, int Span)
         {
             foreach (ColumnHeader columnHeading in view.Columns)

@@ -420,16 +420,7 @@ namespace PelroDor.Reports
                 return;
             }
 
-            ListView view = new ListView();
-            view.KeyDown += new KeyEventHandler(Dialog_KeyDown);
-            view.View = View.Details;
-            view.Dock = DockStyle.Fill;
-            view.GridLines = true;
-            view.Font = new Font(FontFamily.GenericSansSerif, 10, FontStyle.Regular);
-            view.OwnerDraw = true;
-            view.DrawItem += new DrawListViewItemEventHandler(view_DrawItem);
-            view.DrawColumnHeader += new DrawListViewColumnHeaderEventHandler(view_DrawColumnHeader);
-            view.FullRowSelect = true;
+            ListView view = CreateListView();
 
             view.Columns.Add(Resource.IDS_PROCESS);
 
