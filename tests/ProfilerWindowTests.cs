@@ -160,6 +160,12 @@ namespace PelroDor.Tests
                 ListView table = Assert.IsType<ListView>(window.Report);
                 Assert.Equal(new[] { @"C:\apps\a.exe", Resource.IDS_LOWRISK, @"C:\data\a.txt", "3" },
                              window.Do(() => table.Items[0].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray()));
+
+                // The table, once drawn, rests: drawing a row does not ask for the row to be drawn again.
+                int draws = 0;
+                window.Do(() => { table.DrawItem += delegate { draws++; }; table.Refresh(); return 0; });
+                Thread.Sleep(1000);
+                Assert.InRange(window.Do(() => draws), 1, 10);
             }
             using (Window window = new Window(saved))
             {

@@ -138,21 +138,25 @@ namespace PelroDor.Reports
         {
             // The row is drawn by the default renderer, and only the row colour is set here.
             e.DrawDefault = true;
+            Color backColor;
             if (e.Item.Tag == null)
             {
                 // Rows without a Tag alternate in colour: odd rows are white and even rows are
                 // powder blue. A Tag overrides this and must be an int, with 0 meaning powder blue
                 // and anything else white.
-                e.Item.BackColor = e.ItemIndex % 2 == 1 ? Color.White : Color.PowderBlue;
+                backColor = e.ItemIndex % 2 == 1 ? Color.White : Color.PowderBlue;
             }
             else if ((int)e.Item.Tag == 0)
             {
-                e.Item.BackColor = Color.PowderBlue;
+                backColor = Color.PowderBlue;
             }
             else
             {
-                e.Item.BackColor = Color.White;
+                backColor = Color.White;
             }
+            // Mono repaints the row whenever its colour is set, so it is set only when it changes.
+            if (e.Item.BackColor != backColor)
+                e.Item.BackColor = backColor;
 
             e.Item.UseItemStyleForSubItems = true;
         }
