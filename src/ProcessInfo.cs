@@ -276,8 +276,8 @@ namespace PelroDor
         
         public bool Save(string szPath, object oData)
         {
-            // This only reports false if the file cannot be serialized, and even then only the log
-            // shows it. IO errors are not caught and go back to the caller.
+            // This reports false if the file cannot be serialized, and the log shows why. IO errors
+            // are not caught and go back to the caller.
             bool bRetValue = true;
             try
             {
@@ -293,6 +293,7 @@ namespace PelroDor
             catch (System.InvalidOperationException ex)
             {
                 Logger.WriteLog(LoggingFlag.LOGGING_FLAG_CRITICAL, "Unable to Serialize {0} {1}", szPath, ex.Message);
+                bRetValue = false;
             }
 
             return bRetValue;

@@ -45,5 +45,12 @@ namespace PelroDor.Tests
             File.WriteAllText(path, "<profiler", System.Text.Encoding.Unicode);
             Assert.False(new DataParser().Load(path));
         }
+
+        [Fact]
+        public void DataTheSerializerRejectsIsNotReportedAsSaved()
+        {
+            string path = Path.Combine(StandIn.NewFolder(), "p.xml");
+            Assert.False(new DataParser().Save(path, "not a profile"));
+        }
     }
 }
