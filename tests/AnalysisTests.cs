@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Forms;
 using PelroDor.Analysis;
 using Xunit;
 
@@ -54,6 +55,21 @@ namespace PelroDor.Tests
             analysis.Evaluate(info);
 
             Assert.Equal(new[] { "a0 5", "a1 2" }, analysis.GetResults().Select(r => r.Name + " " + r.Value));
+        }
+
+        [Fact]
+        public void TopFilesByProcessTableShowsNothingForAResultWithoutProcesses()
+        {
+            ScanInfo info = new ScanInfo();
+            ProcessInfo pi = Process("a", 3);
+            info.ScanProcesses.Add(pi.ProcessName, pi);
+            TopFiles analysis = new TopFiles();
+            analysis.Evaluate(info);
+
+            Panel panel = new Panel();
+            using (Reports.TopFilesToProcesses report = new Reports.TopFilesToProcesses())
+                Assert.True(report.Display(panel, analysis, Reports.ReporterDisplayType.Tabular));
+            Assert.Empty(panel.Controls);
         }
     }
 }

@@ -432,11 +432,15 @@ namespace PelroDor.Reports
             header.TextAlign = HorizontalAlignment.Right;
 
             List<Result> results = data.GetResults();
-            if (results.Count != 1)
+            if (results == null || results.Count != 1)
             {
                 return;
             }
             Result result = results[0];
+            if (result.ProcessList == null)
+            {
+                return;
+            }
 
             int index = 0;
             foreach (ProcessInfo pi in result.ProcessList)
