@@ -106,12 +106,11 @@ namespace PelroDor
                 }
             }
  
-            // Keys typed during the run are discarded, so the ReadKey below waits for a fresh key
-            // press.
-            FlushKeys();
-
             if (!CommandLineParser.GetCommandLineParser().IsSilent())
             {
+                // Keys typed during the run are discarded, so the ReadKey below waits for a fresh
+                // key press. In silent mode there is no console to read keys from.
+                FlushKeys();
                 // A new delegate with the same target and method compares equal, so this removes
                 // the handler added earlier.
                 Console.CancelKeyPress -= new ConsoleCancelEventHandler(Console_CancelKeyPress);
