@@ -280,7 +280,7 @@ namespace PelroDor
             // previous status.
             string szMsg = "\r" + Resource.IDS_CAPTURINGSTATUS + i1.ToString() + "% " + szTime;
 
-            Console.Write(szMsg);
+            WriteConsoleMsg(szMsg, false);
 
             return (true);
         }
