@@ -226,9 +226,9 @@ namespace PelroDor.Reports
 
         protected void DisplayTimeDetails(AnalysisBase data, bool onPIEChart)
         {
-            // The hours use a 12-hour clock with no AM/PM, so 01:00 and 13:00 print the same. Each
-            // call adds another line to the title.
-            string timeDetails = string.Format("\nFrom \"{0}\"   to   \"{1}\"", data.Start.ToString("MM/dd/yy hh:mm:ss"), data.End.ToString("MM/dd/yy hh:mm:ss"));
+            // The hours use a 24-hour clock, so 01:00 and 13:00 tell apart. Each call adds another
+            // line to the title.
+            string timeDetails = string.Format("\nFrom \"{0}\"   to   \"{1}\"", data.Start.ToString("MM/dd/yy HH:mm:ss"), data.End.ToString("MM/dd/yy HH:mm:ss"));
             GraphPane myPane = this.chart.GraphPane;
             myPane.Title.FontSpec.Size = 16;
             myPane.Title.Text += timeDetails;
