@@ -167,13 +167,14 @@ namespace PelroDor.Reports
             {
                 switch (e.Header.TextAlign)
                 {
-                    // sf is set up here but not passed to DrawText. Headers are centred vertically
-                    // whatever their alignment.
+                    // Headers take their column's alignment and are centred vertically.
                     case HorizontalAlignment.Center: sf.Alignment = StringAlignment.Center; break;
                     case HorizontalAlignment.Right: sf.Alignment = StringAlignment.Far; break;
                 }
+                sf.LineAlignment = StringAlignment.Center;
                 e.DrawBackground();
-                e.DrawText(TextFormatFlags.VerticalCenter);
+                using (Brush brush = new SolidBrush(e.ForeColor))
+                    e.Graphics.DrawString(e.Header.Text, e.Font, brush, e.Bounds, sf);
             }
         }
 
