@@ -16,6 +16,11 @@ namespace PelroDor.Reports
 
         protected ZedGraphControl chart;  
 
+        /// <summary>
+        /// The table from CreateListView. Panels only remove it, so Dispose frees it with its font.
+        /// </summary>
+        private ListView _view;
+
         protected abstract void DisplayGraphical(Panel panel, AnalysisBase data);
 
         protected abstract void DisplayTabular(Panel panel, AnalysisBase data);
@@ -214,6 +219,7 @@ namespace PelroDor.Reports
             view.DrawItem += new DrawListViewItemEventHandler(view_DrawItem);
             view.DrawColumnHeader += new DrawListViewColumnHeaderEventHandler(view_DrawColumnHeader);
             view.FullRowSelect = true;
+            _view = view;
             return view;
         }
 
@@ -320,6 +326,12 @@ namespace PelroDor.Reports
                 {
                     chart.Dispose();
                     chart = null;
+                }
+                if (_view != null)
+                {
+                    _view.Dispose();
+                    _view.Font.Dispose();
+                    _view = null;
                 }
             }
         }
