@@ -48,11 +48,12 @@ namespace PelroDor
                 }
                 _Profiler = new Profiler(this, filename);
                 // Blocks until the Profiler form closes. Exceptions from the form's message loop
-                // are swallowed here.
+                // end up here and are logged.
                 Application.Run(_Profiler);
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                Logger.WriteLog(LoggingFlag.ErrorLog, "The Profiler window failed: {0}", e.ToString());
             }
         }
 
