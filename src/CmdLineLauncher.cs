@@ -213,10 +213,10 @@ namespace PelroDor
         {
             string szStartTime, szEndTime, szTimeFileName, szCompletePath;
 
-            // The "MMddyyhhmmss" format yields 12 digits. "hh" is the 12-hour clock with no AM/PM
-            // marker.
-            szStartTime = oDataCollection._Scaninfo.StartTime.ToString("MMddyyhhmmss");
-            szEndTime = oDataCollection._Scaninfo.EndTime.ToString("MMddyyhhmmss");
+            // The "MMddyyHHmmss" format yields 12 digits. "HH" is the 24-hour clock, so afternoon
+            // times do not read as morning times.
+            szStartTime = oDataCollection._Scaninfo.StartTime.ToString("MMddyyHHmmss");
+            szEndTime = oDataCollection._Scaninfo.EndTime.ToString("MMddyyHHmmss");
 
             szTimeFileName = szStartTime + "-" + szEndTime;
 

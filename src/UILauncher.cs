@@ -186,7 +186,7 @@ namespace PelroDor
             // button are set up once per capture.
             if (_CurrentPos == 0)
             {
-                _Profiler.dtpStart.CustomFormat = "MM/dd/yy hh:mm:ss";
+                _Profiler.dtpStart.CustomFormat = "MM/dd/yy HH:mm:ss";
                 _Profiler.dtpStart.Value = _StartTime;
                 _Profiler.btnStop.Enabled = true;
             }
@@ -209,7 +209,7 @@ namespace PelroDor
             _Profiler.tsStatusLabel.Text = status;
             _Profiler.tsstatus.Refresh();
 
-            _Profiler.dtpEnd.CustomFormat = "MM/dd/yy hh:mm:ss";
+            _Profiler.dtpEnd.CustomFormat = "MM/dd/yy HH:mm:ss";
             _Profiler.dtpEnd.Value = DateTime.Now;
             return true;
         }
