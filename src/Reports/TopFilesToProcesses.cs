@@ -432,7 +432,7 @@ namespace PelroDor.Reports
             header.TextAlign = HorizontalAlignment.Right;
 
             List<Result> results = data.GetResults();
-            if (results == null || results.Count != 1)
+            if (results.Count != 1)
             {
                 return;
             }
