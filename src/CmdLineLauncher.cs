@@ -136,21 +136,21 @@ namespace PelroDor
 
             // '$' separates output lines and '#' separates columns within a line. For example,
             // "a#b$c" prints "a", a tab, "b", a blank line, then "c".
-            string[] aszStrings1 = szAllStrings.Split('$');
+            string[] aszLines = szAllStrings.Split('$');
 
-            foreach (string str1 in aszStrings1)
+            foreach (string szLine in aszLines)
             {
-                string[] aszStrings2 = str1.Split('#');
+                string[] aszColumns = szLine.Split('#');
                 int i = 0;
 
-                foreach (string str2 in aszStrings2)
+                foreach (string szColumn in aszColumns)
                 {
                     if (i%2 == 0)
-                        WriteConsoleMsg(str2,false);
+                        WriteConsoleMsg(szColumn,false);
                     else
                     {
                         WriteConsoleMsg("\t",false);
-                        WriteConsoleMsg(str2, false);
+                        WriteConsoleMsg(szColumn, false);
                     }
 
                     i++;
@@ -263,22 +263,21 @@ namespace PelroDor
                 WriteConsoleMsg("\n", false);
             }
 
-            DateTime dt = DateTime.Now;
-            TimeSpan ts = dt - _StartTime;
+            TimeSpan ts = DateTime.Now - _StartTime;
 
             // Progress is elapsed time over the range in milliseconds, not a count of steps. For
             // example, 15000 ms elapsed of a 60000 ms range gives 0.25, shown as 25%. SetRange
             // must run first, or _lRange is still 0.
-            float f1 = (float)(ts.TotalMilliseconds) / _lRange;
-            int i1 = (Int32)(f1 * 100);
+            float fraction = (float)ts.TotalMilliseconds / _lRange;
+            int nPercent = (Int32)(fraction * 100);
 
             _CurrentPos+=1000;
 
-            string szTime = Resource.IDS_DATACOLLECTIONCOMPLETED.ToLower();
+            string szCompleted = Resource.IDS_DATACOLLECTIONCOMPLETED.ToLower();
 
             // The leading "\r" returns to the start of the line, so each step overwrites the
             // previous status.
-            string szMsg = "\r" + Resource.IDS_CAPTURINGSTATUS + i1.ToString() + "% " + szTime;
+            string szMsg = "\r" + Resource.IDS_CAPTURINGSTATUS + nPercent.ToString() + "% " + szCompleted;
 
             WriteConsoleMsg(szMsg, false);
 
@@ -326,7 +325,7 @@ namespace PelroDor
         {
             
         }
-    }
 
-    #endregion
+        #endregion
+    }
 }
