@@ -190,13 +190,12 @@ namespace PelroDor
                 _Profiler.dtpStart.Value = _StartTime;
                 _Profiler.btnStop.Enabled = true;
             }
-            DateTime EndTime = DateTime.Now;
-            TimeSpan TimeDiff = EndTime - _StartTime;
+            TimeSpan TimeDiff = DateTime.Now - _StartTime;
             // Percentage from elapsed time, not from steps. Example: 30000 ms elapsed of a 60000
             // ms range gives 0.5, shown as 50%.
-            float test = (float)TimeDiff.TotalMilliseconds / (float)_lRange;
-            int nPercent = (int)(test * 100);
-            // The capper keeps the value within the progress bar's range once the time runs over.
+            float fraction = (float)TimeDiff.TotalMilliseconds / _lRange;
+            int nPercent = (int)(fraction * 100);
+            // The cap keeps the value within the progress bar's range once the time runs over.
             if (nPercent > 100)
             {
                 nPercent = 100;
@@ -205,7 +204,7 @@ namespace PelroDor
             _CurrentPos = _CurrentPos + 1000;
             _Profiler.tsProgressBar.Value = nPercent;
             string Completed = Resource.IDS_DATACOLLECTIONCOMPLETED.ToLower();
-            string status = Resource.IDS_CAPTURINGSTATUS + (nPercent).ToString() + "% " + Completed;
+            string status = Resource.IDS_CAPTURINGSTATUS + nPercent.ToString() + "% " + Completed;
             _Profiler.tsStatusLabel.Text = status;
             _Profiler.tsstatus.Refresh();
 
