@@ -389,19 +389,18 @@ namespace PelroDor
         {
             get
             {
-                MRUConfigFile[] really = new MRUConfigFile[files.Count];
-                files.CopyTo(really);
-                return really;
+                MRUConfigFile[] array = new MRUConfigFile[files.Count];
+                files.CopyTo(array);
+                return array;
             }
             set
             {
                 if (value == null) return;
                 // The list is rebuilt from the array, so the order on disk stays most recent
                 // first.
-                MRUConfigFile[] shadows = (MRUConfigFile[])value;
                 files.Clear();
-                foreach (MRUConfigFile shadow in shadows)
-                    files.Add(shadow);
+                foreach (MRUConfigFile file in value)
+                    files.Add(file);
             }
         }
         public void Add(string filename)
