@@ -21,7 +21,6 @@ namespace PelroDor.Analysis
                 StoreTime(data);
                 // A fresh table on each Evaluate, so counts from an earlier call are not carried
                 // over.
-                hash = null;
                 hash = new Hashtable();
 
                 foreach (ProcessInfo pi in data.SerScanProcesses)
@@ -79,9 +78,7 @@ namespace PelroDor.Analysis
     {
         public int Compare(Result obj1, Result obj2)
         {
-            long Val1 = obj1.Value;
-            long Val2 = obj2.Value;
-            return Val1.CompareTo(Val2);
+            return obj1.Value.CompareTo(obj2.Value);
         }
     }
 }
