@@ -65,7 +65,6 @@ namespace PelroDor.Reports
             // rotated and placed with x and y swapped further down.
             bool isXBaseAxis = pane.BarSettings.Base == BarBase.X;
 
-            int resultsCount = resultCount;
             int curveIdx = 0;
             ValueHandler valueHandler = new ValueHandler(pane, true);
             int currentbar = 0;
@@ -81,8 +80,7 @@ namespace PelroDor.Reports
                     // Gap, in value-axis units, between the end of a bar and its label when labels
                     // are not centred.
                     float offset = 0.015f;
-                    int itemCount = 0;
-                    int labeIndex = 5;
+                    int labelIndex;
                     for (int i = 0; i < points.Count; i++)
                     {
                         double valueX, valueY, value;
@@ -112,16 +110,16 @@ namespace PelroDor.Reports
                             else if (currentbar == 1)
                             {
                                 // labels holds resultCount entries per rank, so this curve's
-                                // labels start at resultsCount.
-                                labeIndex = resultsCount + i;
-                                points[i].Tag = ProcessName[i] + " (" + labels[labeIndex];
-                                text = labels[labeIndex];
+                                // labels start at resultCount.
+                                labelIndex = resultCount + i;
+                                points[i].Tag = ProcessName[i] + " (" + labels[labelIndex];
+                                text = labels[labelIndex];
                             }
                             else if (currentbar == 2)
                             {
-                                labeIndex = resultsCount * 2 + i;
-                                points[i].Tag = ProcessName[i] + " (" + labels[labeIndex];
-                                text = labels[labeIndex];
+                                labelIndex = resultCount * 2 + i;
+                                points[i].Tag = ProcessName[i] + " (" + labels[labelIndex];
+                                text = labels[labelIndex];
                             }
                         }
                         else
@@ -175,11 +173,6 @@ namespace PelroDor.Reports
                         label.FontSpec.Border.IsVisible = false;
                         label.FontSpec.Fill.IsVisible = false;
                         pane.GraphObjList.Add(label);
-                        if (itemCount == 0)
-                        {
-                            itemCount = -1;
-                        }
-                        itemCount += resultsCount;
                     }
                     curveIdx++;
                     currentbar++;
